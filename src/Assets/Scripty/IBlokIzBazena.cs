@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IBlokIzBazena
+{
+    void OnObjectSpawn();
+}
