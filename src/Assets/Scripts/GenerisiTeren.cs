@@ -578,7 +578,7 @@ public class GenerisiTeren : MonoBehaviour
     }
     public void UzmiOktPomerajIzUI()
     {
-        OktPomeraj = float.Parse(GameObject.Find("OktPomeraj").GetComponent<InputField>().text);
+        OktPomeraj = float.Parse(GameObject.Find("OktPomerajUnos").GetComponent<InputField>().text);
     }
     public void UzmiOktSkalaIzUI()
     {
