@@ -14,6 +14,7 @@ public class CameraMovement : MonoBehaviour
     {
         dimenzija = GameObject.Find("GenerisiTeren").GetComponent<GenerisiTeren>().dimenzija;
         skala = GameObject.Find("GenerisiTeren").GetComponent<GenerisiTeren>().skala;
+        poslednjaPozMisa = Input.mousePosition;
     }
 
     private void Update()
@@ -28,6 +29,7 @@ public class CameraMovement : MonoBehaviour
         {
             Pokreni = true;
             Cursor.visible = false;
+            poslednjaPozMisa = Input.mousePosition;
         }
         if (Input.GetKey("1")) {
             this.transform.position = new Vector3(0, skala + 50, 0);

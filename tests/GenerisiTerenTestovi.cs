@@ -30,16 +30,20 @@ public class GenerisiTerenTestovi
         string prviSeed = Unos("SeedUnos");
 
         Izvrsi("set SkalaUnos.text 40", "call GenerisiTeren.UzmiSkaluIzUI", "set NivoUnos.text 10", "call GenerisiTeren.UzmiNivoIzUI",
-            "keys p", "frames 1", "keys");
+            "keys p", "frames 1");
+        string drugiSeed = Unos("SeedUnos");
+        Izvrsi("frames 1", "keys");   // drzan taster generise samo jednom
 
-        Assert.NotEqual(prviSeed, Unos("SeedUnos"));
+        Assert.NotEqual(prviSeed, drugiSeed);
+        Assert.Equal(drugiSeed, Unos("SeedUnos"));
         TerenJe(int.Parse(Unos("SeedUnos")), 40f, 10);
     }
 
     [Fact]
     public void SporTerenPuniTrakuIPosle5SekundiJeSkriva()
     {
-        Izvrsi("set DimenzijaUnos.text 10", "call GenerisiTeren.UzmiDimenzijaIzUI", "call GenerisiTeren.ToggleBrzoIscrtavanje",
+        Izvrsi("call GenerisiTeren.ToggleSlucajanTeren", "set SeedUnos.text 1", "call GenerisiTeren.UzmiSeedIzUI",
+            "set SkalaUnos.text 60", "call GenerisiTeren.UzmiSkaluIzUI", "set DimenzijaUnos.text 10", "call GenerisiTeren.UzmiDimenzijaIzUI", "call GenerisiTeren.ToggleBrzoIscrtavanje",
             "set VremenskiPomeraj.value 0.04", "call GenerisiTeren.UzmiVremenskiPomerajIzUI", "call GenerisiTeren.Generisi", "frames 1");
         Slider traka = GameObject.Find("Traka").GetComponent<Slider>();
         float prvo = traka.value;
@@ -49,7 +53,7 @@ public class GenerisiTerenTestovi
         Assert.True(traka.value > prvo && Blokovi("Teren").Length > blokova);
         Assert.Equal("Broj Ucitanih Blokova: " + traka.value + "/" + traka.maxValue, GameObject.Find("BrojUcitanihBlokova").GetComponent<Text>().text);
 
-        Izvrsi("frames 379");   // 200 kolona u dva prolaza
+        Izvrsi("set DimenzijaUnos.text 20", "call GenerisiTeren.UzmiDimenzijaIzUI", "frames 379");   // 200 kolona u dva prolaza
         Assert.Equal(traka.maxValue, traka.value);
         Assert.Equal(100, Vrhovi(Blokovi("Teren")).Count);
         Izvrsi("frames 250");
@@ -81,10 +85,13 @@ public class GenerisiTerenTestovi
         Izvrsi("frames 1");
         Assert.Contains(Blokovi("Voda"), b => b.transform.position.y != voda[Kolona(b)]);
 
-        Izvrsi("keys v", "frames 1", "keys", "call GenerisiTeren.Generisi", "frames 1");
+        Izvrsi("keys v", "frames 2", "keys", "call GenerisiTeren.Generisi", "frames 1");
         Assert.Empty(Blokovi("Voda"));
         Assert.Empty(Blokovi("BocnaVoda"));
         Izvrsi("call GenerisiTeren.ToggleCrtajVodu", "call GenerisiTeren.Generisi", "frames 2");
+        VodaJeNaMokrimKolonama();
+
+        Izvrsi("set DimenzijaUnos.text 60", "call GenerisiTeren.UzmiDimenzijaIzUI", "frames 1");   // vazi do sledeceg generisanja
         VodaJeNaMokrimKolonama();
     }
 
@@ -122,11 +129,12 @@ public class GenerisiTerenTestovi
     public void KameraLetiGledaIMenjaDaljinu()
     {
         Transform kamera = GameObject.Find("Kamera").transform;
-        Izvrsi("mouse 255 255", "frames 1", "mouse 615 255", "frames 1");
+        Izvrsi("frames 1", "mouse 360 0", "frames 1");
         Assert.Equal(new Vector3(0f, 90f, 0f), kamera.eulerAngles);
 
         Vector3 pocetak = kamera.position;
-        Izvrsi("keys w", "frames 2", "keys escape", "frames 1", "keys w", "frames 2", "keys return", "frames 1", "keys d", "frames 1");
+        Izvrsi("keys w", "frames 2", "keys escape", "frames 1", "keys w", "mouse 0 0", "frames 2", "keys return", "frames 1", "keys d", "frames 1");
+        Assert.Equal(new Vector3(0f, 90f, 0f), kamera.eulerAngles);
         Assert.Equal(pocetak.x + 1f, kamera.position.x, 3);
         Assert.Equal(pocetak.z - .5f, kamera.position.z, 3);
 

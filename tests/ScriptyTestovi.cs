@@ -15,7 +15,8 @@ public class ScriptyTestovi
         var voda = Blokovi("Voda").ToDictionary(Kolona, b => b.transform.position.y);
         var mokre = Enumerable.Range(1, 48).SelectMany(i => Enumerable.Range(1, 48).Select(j => (i, j))).Where(k => Visina(k.i, k.j, 1, 50f) < 50);
         Assert.Equal(mokre.OrderBy(k => k), voda.Keys.OrderBy(k => k));
-        Izvrsi("frames 1");
+        Izvrsi("set DimenzijaInput.text 60", "call StvoriBlokove.UzmiDimIzUI", "frames 1");
+        Assert.Equal(mokre.OrderBy(k => k), Blokovi("Voda").Select(Kolona).OrderBy(k => k));
         Assert.Contains(Blokovi("Voda"), b => b.transform.position.y != voda[Kolona(b)]);
 
         Izvrsi("set SkalaInput.text 150", "call StvoriBlokove.UzmiSkaluIzUI", "set DimenzijaInput.text 20", "call StvoriBlokove.UzmiDimIzUI",
@@ -29,6 +30,12 @@ public class ScriptyTestovi
         Assert.All(Blokovi("Voda"), b => Assert.Equal(voda[Kolona(b)], b.transform.position.y));
         Izvrsi("call StvoriBlokove.ToggleVoda", "frames 1");
         Assert.Contains(Blokovi("Voda"), b => b.transform.position.y != voda[Kolona(b)]);
+
+        StvoriBlokove stvoriBlokove = GameObject.Find("StvoriBlokove").GetComponent<StvoriBlokove>();
+        Izvrsi("set StvoriBlokove.randomizeSeed true", "keys c", "frames 1");
+        int seed = stvoriBlokove.seed;
+        Izvrsi("frames 1", "keys");   // drzan taster generise samo jednom
+        Assert.Equal(seed, stvoriBlokove.seed);
     }
 
     [Fact]

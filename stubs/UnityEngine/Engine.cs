@@ -44,6 +44,7 @@ namespace UnityEngine
             playing = false;
             frame = 0;
             Input.heldKeys.Clear();
+            Input.keysLastFrame.Clear();
             Input.mousePosition = new Vector3();
         }
 
@@ -75,6 +76,8 @@ namespace UnityEngine
                     Step(routine);
                 }
             }
+            Input.keysLastFrame.Clear();
+            Input.keysLastFrame.UnionWith(Input.heldKeys);
             DestroyMarked();
         }
 
@@ -279,11 +282,19 @@ namespace UnityEngine
         // Held keys by Unity's names ("w", "1", "escape", "+"), and the mouse, are set from outside.
         public static readonly HashSet<string> heldKeys = new HashSet<string>();
 
+        internal static readonly HashSet<string> keysLastFrame = new HashSet<string>();
+
         public static Vector3 mousePosition { get; set; }
 
         public static bool GetKey(string name)
         {
             return heldKeys.Contains(name);
+        }
+
+        // True only in the frame in which the key went down.
+        public static bool GetKeyDown(string name)
+        {
+            return GetKey(name) && !keysLastFrame.Contains(name);
         }
 
         public static bool GetKey(KeyCode key)

@@ -94,11 +94,11 @@ public class GenerisiTeren : MonoBehaviour
     
     private void Update()
     {
-        if (Input.GetKey("p"))
+        if (Input.GetKeyDown("p"))
         {
             Promeni = true;
         }
-        if (Input.GetKey("v"))
+        if (Input.GetKeyDown("v"))
         {
             CrtajVodu = !CrtajVodu;
         }
@@ -129,6 +129,7 @@ public class GenerisiTeren : MonoBehaviour
 
     IEnumerator StvoriTeren_sporo()
     {
+        int dimenzija = this.dimenzija;
         IzbrojSveBlokove();
         TrakaZaUcitavanje.value = 0;
         TrakaZaUcitavanje.maxValue = UkupnoBlokova;
@@ -615,9 +616,9 @@ public class GenerisiTeren : MonoBehaviour
 
     public void NapraviVodu()
     {
-        for (int i = 1; i < dimenzija - 1; i ++)
+        for (int i = 1; i < staviVodu.GetLength(0) - 1; i ++)
         {
-            for (int j = 1; j < dimenzija - 1; j++)
+            for (int j = 1; j < staviVodu.GetLength(1) - 1; j++)
             {
                 if (staviVodu[i, j])
                 {

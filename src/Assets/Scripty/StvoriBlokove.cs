@@ -58,7 +58,7 @@ public class StvoriBlokove : MonoBehaviour
     }
     private void Update()
     {
-        if(Input.GetKey("c"))
+        if(Input.GetKeyDown("c"))
         {
             changes = true;
         }
@@ -261,9 +261,9 @@ public class StvoriBlokove : MonoBehaviour
     }
     public void NapraviVodu()
     {
-        for (int i = 1; i < dimenzija - 1; i++) // proveri unury vracaj false vec true
+        for (int i = 1; i < staviVodu.GetLength(0) - 1; i++) // proveri unury vracaj false vec true
         {
-            for (int j = 1; j < dimenzija - 1; j++)
+            for (int j = 1; j < staviVodu.GetLength(1) - 1; j++)
             {
                 if (!staviVodu[i,j])
                 {
