@@ -37,7 +37,7 @@ public class CreateTerrain : MonoBehaviour
     private void GenTerrain() // generisi teren
     {
         Color boja = new Color(0, 0, 0);
-        seed = (int)Random.Range(0, 99999);    // svaki put promeni random seed 0 da dim
+        seed = Random.Range(0, 99999);    // svaki put promeni random seed 0 da dim
         blokovi = new GameObject[dimenzija, dimenzija]; // inicijalizuj dim kvadrata
 
         Material TerrainMaterial;

@@ -40,7 +40,7 @@ public class CreateTerrain2 : MonoBehaviour, IBlokIzBazena
     public void OnObjectSpawn() // generisi teren
     {
         Color boja = new Color(0, 0, 0);
-        seed = (int)Random.Range(0, 99999);    // svaki put promeni random seed 0 da dim
+        seed = Random.Range(0, 99999);    // svaki put promeni random seed 0 da dim
 
         Material TerrainMaterial;
 

@@ -79,7 +79,7 @@ public class StvoriBlokove : MonoBehaviour
     {
         Color boja = new Color(0, 0, 0);
         if(randomizeSeed)
-             seed = (int)Random.Range(0, 99999);    // svaki put promeni random seed 0 da dim
+             seed = Random.Range(0, 99999);    // svaki put promeni random seed 0 da dim
 
         Material TerrainMaterial;
 
