@@ -329,7 +329,7 @@ public class GenerisiTeren : MonoBehaviour
         TrakaZaUcitavanjeGO.SetActive(false);
     }
 
-    public void StvoriTeren_brzo()  //Brzo iscrtavanje-SR3.
+    public void StvoriTeren_brzo()  //Brzo iscrtavanje.
     {
         TrakaZaUcitavanjeGO.SetActive(false);
 
