@@ -639,8 +639,7 @@ public class GenerisiTeren : MonoBehaviour
         {
             for (int j = 0; j < dimenzija; j++)
             {
-                float color = 0;
-                color = IzracunajVisinu(i, j) / skala;
+                float color = IzracunajVisinu(i, j) / skala;
                 Color c = new Color(color, color, color);
                 tex.SetPixel(i, j, c);
             }
