@@ -659,21 +659,21 @@ public class GenerisiTeren : MonoBehaviour
             seed = (int)Random.Range(0f, 99999f);
             GameObject.Find("SeedUnos").GetComponent<InputField>().text = seed.ToString();
         }
-        int VisinaBlokIPrethodni=0;
-        int VisinaBlokJPrethodni=0;
+        int visina=0;
+        int prethodnavisina=0;
         UkupnoBlokova = 0;
 
         for (int i=0;i<dimenzija;i++)
         {
             for(int j=0;j<dimenzija;j++)
             {
-                VisinaBlokIPrethodni = IzracunajVisinu(i, j);
+                visina = IzracunajVisinu(i, j);
                 
-                if(CrtajVodu && VisinaBlokIPrethodni < nadmorskiNivo)
+                if(CrtajVodu && visina < nadmorskiNivo)
                 {
                     if (i == 0 || i == dimenzija - 1 || j == 0 || j == dimenzija - 1)
                     {
-                        for (int IndeksVode = nadmorskiNivo; IndeksVode > VisinaBlokIPrethodni; IndeksVode--)
+                        for (int IndeksVode = nadmorskiNivo; IndeksVode > visina; IndeksVode--)
                         {
                             UkupnoBlokova++;
                         }
@@ -682,32 +682,32 @@ public class GenerisiTeren : MonoBehaviour
 
                 if (i == 0 || i == dimenzija - 1 || j == 0 || j == dimenzija - 1)      
                 {                                                                   
-                    for (int IndeksVisine = 0; IndeksVisine < VisinaBlokIPrethodni; IndeksVisine++)
+                    for (int IndeksVisine = 0; IndeksVisine < visina; IndeksVisine++)
                     {
                         UkupnoBlokova++;
                     }
                 }
                 else
                 {
-                    if (VisinaBlokIPrethodni > VisinaBlokJPrethodni)                                    
+                    if (visina > prethodnavisina)                                    
                     {
-                        for (int IndeksVisinePenjanje = VisinaBlokJPrethodni; IndeksVisinePenjanje < VisinaBlokIPrethodni; IndeksVisinePenjanje++)
+                        for (int IndeksVisinePenjanje = prethodnavisina; IndeksVisinePenjanje < visina; IndeksVisinePenjanje++)
                         {
                             UkupnoBlokova++;
                         }
                     }
                     else
                     {
-                        if (VisinaBlokIPrethodni == VisinaBlokJPrethodni)
+                        if (visina == prethodnavisina)
                         {
                             UkupnoBlokova++;
                         }
                         else
                         {
-                            for (int IndeksVisineSpustanje = VisinaBlokIPrethodni; IndeksVisineSpustanje < VisinaBlokJPrethodni; IndeksVisineSpustanje++)   
+                            for (int IndeksVisineSpustanje = visina; IndeksVisineSpustanje < prethodnavisina; IndeksVisineSpustanje++)   
                             {
                                 
-                                if (IndeksVisineSpustanje == VisinaBlokIPrethodni)
+                                if (IndeksVisineSpustanje == visina)
                                 {
                                     UkupnoBlokova++;
                                 }
@@ -723,46 +723,46 @@ public class GenerisiTeren : MonoBehaviour
                     }
                 }
 
-                if (VisinaBlokIPrethodni < nadmorskiNivo)
+                if (visina < nadmorskiNivo)
                 {
                     staviVodu[i, j] = true;
                 }
 
-                VisinaBlokJPrethodni = VisinaBlokIPrethodni;
+                prethodnavisina = visina;
             }
         }
 
-        VisinaBlokJPrethodni = 0;
+        prethodnavisina = 0;
 
         for (int i = 0; i < dimenzija; i++)            
         {                                              
             for (int j = 0; j < dimenzija; j++)       
             {
-                VisinaBlokIPrethodni = IzracunajVisinu(j, i);
+                visina = IzracunajVisinu(j, i);
                 if (j == 0)
                 {
-                    VisinaBlokJPrethodni = VisinaBlokIPrethodni;
+                    prethodnavisina = visina;
                 }
                 else
                 {
-                    if (VisinaBlokIPrethodni > VisinaBlokJPrethodni)
+                    if (visina > prethodnavisina)
                     {
-                        for (int IndeksVisinePenjanje = VisinaBlokJPrethodni; IndeksVisinePenjanje < VisinaBlokIPrethodni - 1; IndeksVisinePenjanje++)
+                        for (int IndeksVisinePenjanje = prethodnavisina; IndeksVisinePenjanje < visina - 1; IndeksVisinePenjanje++)
                         {
                             UkupnoBlokova++;
                         }
                     }
                     else
                     {
-                        if (VisinaBlokJPrethodni > VisinaBlokIPrethodni)
+                        if (prethodnavisina > visina)
                         {
-                            for (int IndeksVisineSpustanje = VisinaBlokIPrethodni+1; IndeksVisineSpustanje < VisinaBlokJPrethodni - 1; IndeksVisineSpustanje++)
+                            for (int IndeksVisineSpustanje = visina+1; IndeksVisineSpustanje < prethodnavisina - 1; IndeksVisineSpustanje++)
                             {
                                 UkupnoBlokova++;
                             }
                         }
                     }
-                    VisinaBlokJPrethodni = VisinaBlokIPrethodni;
+                    prethodnavisina = visina;
                 }
             }
         }
